@@ -378,7 +378,7 @@ public class MainMusicLister : MusicSelectRoot
                     selectBar.SwitchFavority(isFavority, true);
                 }
 
-                categorys[FAVORITY_INDEX].Setup();
+                categorys[FAVORITY_INDEX].Setup("즐겨찾기");
                 PlayMusicBundle[] favorites = SearchBundles(NORMAL_CATEGORY.Favority);
                 categorys[FAVORITY_INDEX].SwitchLock(favorites.Length == 0);
                 AudioManager.Instance.PlaySe(isFavority ? AudioManager.SE.Favarity : AudioManager.SE.Un_Favarity);

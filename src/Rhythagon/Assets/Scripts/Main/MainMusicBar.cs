@@ -38,7 +38,7 @@ public class MainMusicBar : MonoBehaviour {
     /// <summary>
     /// 각 요소를 초기화합니다.
     /// </summary>
-    public void Setup(PlayMusicBundle bundle, bool isDeselect = true) {
+    public void Setup(PlayMusicBundle bundle, bool isDeselect = false) {
         this.bundle = bundle;
         albumImage.sprite = bundle.album;
         titleText.text = bundle.info.title;

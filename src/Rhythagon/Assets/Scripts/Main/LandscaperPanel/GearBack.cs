@@ -1,0 +1,43 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// 스킨별 기어 바닥 (판정선과 캐릭터)
+/// </summary>
+public class GearBack : MonoBehaviour
+{
+    [SerializeField] private GameObject judgeBar;
+    [SerializeField] private Image characterImage;
+    [SerializeField] private Sprite characterSprite;
+    [SerializeField] private Image gearImage;
+
+    public void RemoveJudgeBar()
+    {
+        Destroy(judgeBar);
+    }
+
+    public void OnUpdateCharacter()
+    {
+        characterImage.sprite = characterSprite;
+    }
+
+    public void OnUpdateGearBrightness()
+    {
+        gearImage.color = Color.white;
+    }
+}
+
+/// <summary>
+/// 미리보기 노트: 현재 스킨과 노트 모양을 따릅니다.
+/// </summary>
+public class LongNote : MonoBehaviour
+{
+    [SerializeField] private Image noteImage;
+
+    public void SetNote(int line)
+    {
+        GearBundle skin = BundlePackage.resourceBundle.GetGearBundle(GearPreview.selectedSkin);
+        noteImage.sprite = BundlePackage.closet.isCircleNote ? skin.noteCircle : skin.noteNormal;
+        transform.localPosition = new Vector3(line * 100f, transform.localPosition.y);
+    }
+}
