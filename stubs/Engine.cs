@@ -39,7 +39,7 @@ namespace UnityEngine
         {
             Time.time += Time.deltaTime;
             Time.frameCount++;
-            var behaviours = Behaviours().ToArray();
+            var behaviours = Behaviours<Behaviour>().ToArray();
             foreach (var b in behaviours.Where(b => !b.started && Live(b))) { b.started = true; Start(b); }
             foreach (var b in behaviours.Where(b => b.started && Live(b))) Send(b, "Update");
             foreach (var call in invokes.Where(i => i.time <= Time.time).ToArray())
@@ -62,19 +62,15 @@ namespace UnityEngine
 
         static bool Live(Behaviour b) => b.enabled && !b.destroyed && b.gameObject.activeInHierarchy;
 
-        static IEnumerable<Behaviour> Behaviours() => Behaviours<Behaviour>();
         static IEnumerable<T> Behaviours<T>() where T : Behaviour =>
             AllObjects().Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<T>().ToArray()).Where(b => b.enabled);
 
-        internal static IEnumerable<GameObject> AllObjects() =>
-            scenes.Append(dontDestroy).SelectMany(s => s.roots.ToArray()).SelectMany(Tree);
+        internal static IEnumerable<GameObject> AllObjects() => Roots().ToArray().SelectMany(Tree);
 
-        public static IEnumerable<GameObject> Tree(GameObject go) =>
+        static IEnumerable<GameObject> Tree(GameObject go) =>
             new[] { go }.Concat(go.transform.children.ToArray().SelectMany(t => Tree(t.gameObject)));
 
-        public static IEnumerable<GameObject> Roots() => scenes.Append(dontDestroy).SelectMany(s => s.roots);
-
-        internal static List<GameObject> Roots(Scene scene) => scene.roots;
+        internal static IEnumerable<GameObject> Roots() => scenes.Append(dontDestroy).SelectMany(s => s.roots);
         internal static bool IsLoading(Scene scene) => scene != null && scene == loading;
 
         static void Start(Behaviour b)

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -50,9 +49,9 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target is Component c ? c.gameObject : (GameObject)target;
-            Engine.Roots(go.scene).Remove(go);
+            go.scene.roots.Remove(go);
             go.scene = Engine.dontDestroy;
-            Engine.Roots(go.scene).Add(go);
+            go.scene.roots.Add(go);
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object =>
@@ -81,7 +80,7 @@ namespace UnityEngine
             transform = new RectTransform { gameObject = this };
             components.Add(transform);
             scene = Engine.activeScene;
-            if (scene != null) Engine.Roots(scene).Add(this);
+            scene?.roots.Add(this);
         }
 
         public T AddComponent<T>() where T : Component, new()
@@ -93,9 +92,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-
-        public T GetComponentInChildren<T>() =>
-            GetComponent<T>() is T found && found != null ? found : transform.children.Select(t => t.gameObject.GetComponentInChildren<T>()).FirstOrDefault(c => c != null);
 
         public void SetActive(bool value)
         {
@@ -212,5 +208,5 @@ namespace UnityEngine
         internal bool done;
     }
 
-    public class AsyncOperation : YieldInstruction { public bool isDone => true; }
+    public class AsyncOperation : YieldInstruction { }
 }
