@@ -1,8 +1,6 @@
 using System;
-using System.Collections;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
@@ -61,108 +59,5 @@ public class Popup : MonoBehaviour
             Windows.CloseWindow(gameObject);
             choose?.Invoke(chosen);
         }
-    }
-}
-
-public class SystemPopup : Popup { }
-
-public class ShopPopup : Popup
-{
-    public static ShopPopup Instance => Singleton<ShopPopup>.Instance;
-}
-
-public class Fader : MonoBehaviour
-{
-    [SerializeField] private CanvasGroup group = default;
-
-    public void FadeIn()
-    {
-        StartCoroutine(IEFade());
-    }
-
-    private IEnumerator IEFade()
-    {
-        while (group.alpha > 0f)
-        {
-            group.alpha = Mathf.Clamp(group.alpha - Time.deltaTime * 2f, 0f, 1f);
-            yield return null;
-        }
-        gameObject.SetActive(false);
-    }
-}
-
-public class LoadingFader : MonoBehaviour
-{
-    [SerializeField] private GameObject fade = default;
-
-    public void Active()
-    {
-        fade.SetActive(true);
-    }
-}
-
-public class AudioManager : Singleton<AudioManager>
-{
-    public enum SE
-    {
-        Locked, ConfirmButton, SlideMove, Favarity, Un_Favarity
-    }
-
-    [SerializeField] private AudioSource bgm = default;
-    [SerializeField] private AudioSource se = default;
-    [SerializeField] private AudioClip[] seClips = default;
-
-    public void SwitchMute(bool isMute)
-    {
-        bgm.mute = isMute;
-    }
-
-    public void PlaySe(SE type)
-    {
-        se.clip = seClips[(int)type];
-        se.Play();
-    }
-}
-
-/// <summary>
-/// 튜토리얼: Enter로 페이지를 넘기고, 페이지마다 onPage가 불립니다. 끝나면 본 것으로 저장합니다.
-/// </summary>
-public class StoryTutorial : MonoBehaviour
-{
-    [SerializeField] private TutorialData.TUTORIAL type = default;
-    [SerializeField] private GameObject[] pages = default;
-    [SerializeField] private UnityEvent<int> onPage = new UnityEvent<int>();
-
-    private Action done;
-    private int page;
-
-    public void OnStartTutorial(Action done)
-    {
-        this.done = done;
-        gameObject.SetActive(true);
-        ShowPage(0);
-    }
-
-    private void Update()
-    {
-        if (Input.GetKeyDown(KeyCode.Return))
-            ShowPage(page + 1);
-    }
-
-    private void ShowPage(int index)
-    {
-        page = index;
-        for (int i = 0; i < pages.Length; i++)
-            pages[i].SetActive(i == index);
-
-        if (index < pages.Length)
-        {
-            onPage.Invoke(index);
-            return;
-        }
-
-        TutorialData.Instance.OnEndTutorial(type);
-        gameObject.SetActive(false);
-        done?.Invoke();
     }
 }

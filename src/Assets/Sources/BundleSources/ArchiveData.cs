@@ -10,18 +10,6 @@ public enum ARCHIVEMENT
 
 namespace Lordetra.Archive
 {
-    public class Condition
-    {
-        public readonly int value;
-        public readonly int reward;
-
-        public Condition(int value, int reward)
-        {
-            this.value = value;
-            this.reward = reward;
-        }
-    }
-
     [Serializable]
     public class ArchiveData
     {

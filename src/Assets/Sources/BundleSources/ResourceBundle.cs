@@ -27,15 +27,3 @@ public class ResourceBundle : ScriptableObject
 
     public Sprite GetArchiveSprite(ARCHIVEMENT id) => archiveSprites[(int)id];
 }
-
-[Serializable]
-public class GearBundle
-{
-    public GearBack gearBasement;
-    public RectTransform gearBase;
-    public Sprite judgeBarNormal;
-    public Sprite judgeBarCircle;
-    public Sprite previewLine;
-    public Sprite noteNormal;
-    public Sprite noteCircle;
-}

@@ -1,11 +1,6 @@
 using System.IO;
 using UnityEngine;
 
-public interface IBundle
-{
-    void RegestedEvent(System.Action save, System.Action load);
-}
-
 /// <summary>
 /// PlayerPrefs에 암호화해서 저장되는 데이터 (없으면 이전 세이브 파일, 그것도 없으면 새로 만듭니다)
 /// </summary>

@@ -10,53 +10,6 @@ public enum RANK
 }
 
 [Serializable]
-public class NoteScore
-{
-    public int score;
-    public float rate;
-}
-
-[Serializable]
-public class HighScoreData
-{
-    public string musicName;
-    public MODE mode;
-    public bool isPlus;
-    public RANK rank = RANK.None;
-    public NoteScore noteScore = new NoteScore();
-    public bool fullCombo;
-
-    public bool IsFullCombo() => fullCombo;
-}
-
-public static class Judgement
-{
-    /// <summary>
-    /// 마지막 플레이의 결과 (게임 씬에서 채웁니다)
-    /// </summary>
-    public static HighScoreData result = new HighScoreData();
-}
-
-namespace Lordetra.UserRecord
-{
-    [Serializable]
-    public class LastSelectedMusic
-    {
-        public string musicName;
-        public MODE mode;
-        public NORMAL_CATEGORY category = NORMAL_CATEGORY.All;
-    }
-}
-
-[Serializable]
-public class PlayCount
-{
-    public string musicName;
-    public bool isPlus;
-    public int count;
-}
-
-[Serializable]
 public class UserRecord : IBundle
 {
     [SerializeField] private List<HighScoreData> highScores = new List<HighScoreData>();
@@ -116,35 +69,4 @@ public class UserRecord : IBundle
     }
 
     public void Save() => onSave?.Invoke();
-}
-
-public class User
-{
-    public static User Instance { get; } = new User();
-
-    public PlayMusicBundle selectedBundle;
-    public bool isStoryMode;
-}
-
-public class TutorialData
-{
-    public enum TUTORIAL
-    {
-        Normal, Shop
-    }
-
-    public static TutorialData Instance { get; } = new TutorialData();
-
-    /// <summary>
-    /// 이미 본 튜토리얼인지
-    /// </summary>
-    public bool IsTutorial(TUTORIAL tutorial) => BundlePackage.userRecord.tutorials.Contains(tutorial);
-
-    public void OnEndTutorial(TUTORIAL tutorial)
-    {
-        if (!IsTutorial(tutorial))
-            BundlePackage.userRecord.tutorials.Add(tutorial);
-
-        BundlePackage.userRecord.Save();
-    }
 }

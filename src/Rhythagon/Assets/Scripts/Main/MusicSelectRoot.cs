@@ -1,6 +1,5 @@
 using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// 음악 선택 화면의 바탕: 곡 정보, 미리듣기, 노트 속도, 플레이
@@ -50,75 +49,4 @@ public class MusicSelectRoot : MonoBehaviour
         MainLoading.Instance.Setup();
         MainLoading.Instance.StartLoading();
     }
-}
-
-public class ClosetManager : MenuWindow
-{
-    public void OnOpenCloset()
-    {
-        gameObject.SetActive(true);
-        Windows.OpenWindow(gameObject);
-    }
-
-    public void OnCloseCloset()
-    {
-        Windows.CloseWindow(gameObject);
-        gameObject.SetActive(false);
-    }
-}
-
-public class EquipManager : MenuWindow
-{
-    public void OnOpenEquip()
-    {
-        gameObject.SetActive(true);
-        Windows.OpenWindow(gameObject);
-    }
-
-    public void OnCloseEquip()
-    {
-        Windows.CloseWindow(gameObject);
-        gameObject.SetActive(false);
-    }
-}
-
-public class ModeToggle : MonoBehaviour
-{
-    [SerializeField] private Image image;
-    [SerializeField] private Toggle toggle;
-
-    public void ChangeSprite(ResourceBundle.ModeSprite sprite, bool isPlus)
-    {
-        image.sprite = isPlus ? sprite.plus : sprite.normal;
-    }
-
-    public void SwitchToggle(bool isOn)
-    {
-        toggle.isOn = isOn;
-    }
-}
-
-public class LevelPanel : MonoBehaviour
-{
-    [SerializeField] private TMP_Text levelText;
-
-    public void Setup(int level)
-    {
-        levelText.text = "Lv." + level;
-    }
-}
-
-public class MainRecordRank : MonoBehaviour
-{
-    [SerializeField] private TMP_Text rankText;
-
-    public void SetupRank(RANK rank, bool isFullCombo)
-    {
-        rankText.text = rank == RANK.None ? "-" : rank + (isFullCombo ? " FC" : "");
-    }
-}
-
-public static class NoteGenerator
-{
-    public static bool isPlayRandomMusic;
 }

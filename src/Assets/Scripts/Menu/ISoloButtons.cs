@@ -1,0 +1,5 @@
+public interface ISoloButtons<T>
+{
+    void Setup(T data);
+    void OnSwitchSelected(bool isOn);
+}

@@ -1,0 +1,4 @@
+public class ShopPopup : Popup
+{
+    public static ShopPopup Instance => Singleton<ShopPopup>.Instance;
+}

@@ -1,0 +1,4 @@
+public interface IBundle
+{
+    void RegestedEvent(System.Action save, System.Action load);
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class NoteScore
+{
+    public int score;
+    public float rate;
+}

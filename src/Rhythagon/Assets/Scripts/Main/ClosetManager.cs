@@ -1,0 +1,14 @@
+public class ClosetManager : MenuWindow
+{
+    public void OnOpenCloset()
+    {
+        gameObject.SetActive(true);
+        Windows.OpenWindow(gameObject);
+    }
+
+    public void OnCloseCloset()
+    {
+        Windows.CloseWindow(gameObject);
+        gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,4 @@
+public static class NoteGenerator
+{
+    public static bool isPlayRandomMusic;
+}
