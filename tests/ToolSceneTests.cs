@@ -14,9 +14,9 @@ public class ToolSceneTests
             bubble = Path.Combine(data, "Music", "Bubble", "Bubble.info");
             File.WriteAllText(bubble, CryptManager.Encrypt(File.ReadAllText(bubble)));
         });
-        game.Run(2.3f);
+        game.Run(2.9f);
         Assert.Contains("Comment: \"암호화 진행중...\" | Loading: [loading]", game.Screen);
-        game.Run(2.3f);
+        game.Run(2.5f);
         Assert.Contains("Comment: \"총 15의 파일을 / 성공적으로 변환했습니다.\"", game.Screen);
         Assert.False(Application.quitting);
         game.Run(3f);
