@@ -61,6 +61,20 @@ public class MenuSceneTests
     }
 
     [Fact]
+    public void ShopListTakenByAnArrowDoesNotTakeTheSamePress()
+    {
+        using var game = new Game();
+        game.Press(KeyCode.F10);
+        game.Run(1f);
+        game.Press(KeyCode.Return, 3);
+        typeof(ShopManager).BaseType.GetField("rightButtons", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .SetValue(Object.FindObjectOfType<ShopManagerHit>(), Object.FindObjectOfType<ShopManagerGear>());
+        game.Press(KeyCode.RightArrow);
+        Assert.Contains("Focus: [Hit]", game.Line("Hit"));
+        Assert.DoesNotContain("Focus", game.Line("Gear"));
+    }
+
+    [Fact]
     public void ShopSellsWithEnoughStonesAndRefusesOtherwise()
     {
         using var game = new Game(prepare: data => Game.Seed(data, Paths.KEY_SAVE_ARCHIVEMENT, new Archivement()));

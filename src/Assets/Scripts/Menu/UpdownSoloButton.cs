@@ -16,6 +16,7 @@ public abstract class UpdownSoloButton<TPanel, TData> : MenuWindow where TPanel 
     protected TPanel current;
     private TData[] datas;
     private int index;
+    private int selectFrame;
 
     private void Awake()
     {
@@ -49,6 +50,7 @@ public abstract class UpdownSoloButton<TPanel, TData> : MenuWindow where TPanel 
     public virtual void OnSelect()
     {
         isSelected = true;
+        selectFrame = Time.frameCount;
         current.OnSwitchSelected(true);
     }
 
@@ -60,7 +62,7 @@ public abstract class UpdownSoloButton<TPanel, TData> : MenuWindow where TPanel 
 
     protected override void Update()
     {
-        if (isLockUpdate || !isSelected)
+        if (isLockUpdate || !isSelected || selectFrame == Time.frameCount)
             return;
 
         if (Input.GetKeyDown(KeyCode.UpArrow))
