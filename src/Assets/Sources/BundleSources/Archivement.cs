@@ -222,7 +222,7 @@ public class Archivement : IBundle
                 break;
         }
 
-        //여러番 체크
+        //여러번 체크
         for (int i = 0; i < 3; i++)
         {
             if (data.isComplete || !data.IsClear())
