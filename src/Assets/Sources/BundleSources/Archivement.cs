@@ -186,7 +186,7 @@ public class Archivement : IBundle
     public void OnCheck(ARCHIVEMENT id, bool isShowPopup = true)
     {
         var data = datas[id];
-        var save = BundlePackage.userRecord;
+        var userRecord = BundlePackage.userRecord;
 
         var isLevelUp = false;
         switch (id)
@@ -199,22 +199,22 @@ public class Archivement : IBundle
                 break;
 
             case ARCHIVEMENT.PointRich:
-                data.SetProgress(save.GetTotalScore());
+                data.SetProgress(userRecord.GetTotalScore());
                 break;
             case ARCHIVEMENT.WJStreamer:
-                data.SetProgress(save.GetClearCount(true) + save.GetClearCount(false));
+                data.SetProgress(userRecord.GetClearCount(true) + userRecord.GetClearCount(false));
                 break;
             case ARCHIVEMENT.WJPlayer:
-                data.SetProgress(save.GetClearCount(false));
+                data.SetProgress(userRecord.GetClearCount(false));
                 break;
             case ARCHIVEMENT.RhythmGhost:
-                data.SetProgress(save.GetClearCount(true));
+                data.SetProgress(userRecord.GetClearCount(true));
                 break;
             case ARCHIVEMENT.RankCollector:
-                data.SetProgress(save.GetRankCount(RANK.Hacker));
+                data.SetProgress(userRecord.GetRankCount(RANK.Hacker));
                 break;
             case ARCHIVEMENT.PerfectPlay:
-                data.SetProgress(save.GetRankCount(RANK.Kagae));
+                data.SetProgress(userRecord.GetRankCount(RANK.Kagae));
                 break;
 
             default:

@@ -727,7 +727,7 @@ public class MainMusicLister : MusicSelectRoot
                 string[] kvKeys = randBundles.Select(m => m.rootFileName).ToArray();
                 string[] matchedKeys = BundlePackage.userRecord.playedRandomList.Intersect(kvKeys).ToArray();
 
-                RandomMusicBundle d;
+                RandomMusicBundle randomBundle;
                 MODE gameMode;
 
                 if (matchedKeys.Length >= kvKeys.Length)
@@ -748,10 +748,10 @@ public class MainMusicLister : MusicSelectRoot
                     randBundles[indexA] = randBundles[indexB];
                     randBundles[indexB] = temp;
                 }
-                d = randBundles[UnityEngine.Random.Range(0, randBundles.Count)];
+                randomBundle = randBundles[UnityEngine.Random.Range(0, randBundles.Count)];
 
-                string rootFileName = d.rootFileName;
-                gameMode = d.mode[UnityEngine.Random.Range(0, d.mode.Length)];
+                string rootFileName = randomBundle.rootFileName;
+                gameMode = randomBundle.mode[UnityEngine.Random.Range(0, randomBundle.mode.Length)];
 
                 if (BundlePackage.userRecord.playedRandomList.Count >= 20)
                 { BundlePackage.userRecord.playedRandomList.RemoveAt(0); }

@@ -144,9 +144,9 @@ public class MainMusicInfo : MonoBehaviour {
          * Minsu && childCount > 1 => Left & Right Arrow
          */
         bool isExistAnyChilds = sheet.mode == MODE.Minsu && bundle.ActiveModes.Length > 1;
-        bool isState = (int)sheet.mode < 3 && bundle.IsContains(MODE.Minsu);
+        bool isExistMinsu = (int)sheet.mode < 3 && bundle.IsContains(MODE.Minsu);
         leftArrow.SetActive(!User.Instance.isStoryMode && !isRandom && isExistAnyChilds);
-        rightArrow.SetActive(!User.Instance.isStoryMode && !isRandom && isState);
+        rightArrow.SetActive(!User.Instance.isStoryMode && !isRandom && isExistMinsu);
         #endregion
 
         #region 레벨 토글 세팅
