@@ -181,7 +181,7 @@ public class MainMusicLister : MusicSelectRoot
                 bundles = bundles.Where(b => BundlePackage.userRecord.IsFavority(b)).ToArray();
                 break;
             case NORMAL_CATEGORY.Isedol:
-                bundles = bundles.Where(b => 0 <= (int)b.info.musicCategory && (int)b.info.musicCategory <= 6).ToArray();
+                bundles = bundles.Where(b => MUSIC_CATEGORY.ISEDOL <= b.info.musicCategory && b.info.musicCategory <= MUSIC_CATEGORY.VIICHAN).ToArray();
                 break;
             case NORMAL_CATEGORY.Wakgood:
                 bundles = bundles.Where(b => b.info.musicCategory == MUSIC_CATEGORY.WAKGOOD).ToArray();
@@ -672,8 +672,7 @@ public class MainMusicLister : MusicSelectRoot
         }
         else if (user.selectedBundle != null)
         {
-            MusicBundle[] bundles = categoryBundles;
-            i = Array.IndexOf(bundles, user.selectedBundle);
+            i = Array.IndexOf(categoryBundles, user.selectedBundle);
         }
 
         for (int k = 0; k < 4; k++)

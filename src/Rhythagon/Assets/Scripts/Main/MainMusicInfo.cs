@@ -84,8 +84,7 @@ public class MainMusicInfo : MonoBehaviour {
         if (!isRandom) {
             HighScoreData highScoreData = BundlePackage.userRecord.GetHighScore(bundle.rootFileName, bundle.sheet.mode, BundlePackage.closet.isPlusMode);
             highScore = highScoreData.noteScore.score;
-            float _rate = highScoreData.noteScore.rate;
-            rateText = _rate.ToString();
+            rateText = highScoreData.noteScore.rate.ToString();
             if (rateText.Length > 5) {
                 rateText = rateText.Substring(0, 5);
             }
@@ -144,7 +143,7 @@ public class MainMusicInfo : MonoBehaviour {
          * Minsu && childCount > 1 => Left & Right Arrow
          */
         bool isExistAnyChilds = sheet.mode == MODE.Minsu && bundle.ActiveModes.Length > 1;
-        bool isExistMinsu = (int)sheet.mode < 3 && bundle.IsContains(MODE.Minsu);
+        bool isExistMinsu = sheet.mode < MODE.Minsu && bundle.IsContains(MODE.Minsu);
         leftArrow.SetActive(!User.Instance.isStoryMode && !isRandom && isExistAnyChilds);
         rightArrow.SetActive(!User.Instance.isStoryMode && !isRandom && isExistMinsu);
         #endregion

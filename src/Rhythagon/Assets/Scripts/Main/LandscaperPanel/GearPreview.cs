@@ -31,7 +31,7 @@ public class GearPreview : MonoBehaviour {
             Destroy(pivotBase.GetChild(0).gameObject); // Editor상에서 Preview를 위해 설정해둔 더미데이터 제거
             basements = new GameObject[8];
             bases = new GameObject[8];
-            for (SKIN_MEMBER type = SKIN_MEMBER.DEFAULT; (int)type < 8; type++) {
+            for (SKIN_MEMBER type = SKIN_MEMBER.DEFAULT; type < SKIN_MEMBER.RANDOM; type++) {
                 GearBack basement = Instantiate(BundlePackage.resourceBundle.GetGearBundle(type).gearBasement, pivotBasement);
                 basement.RemoveJudgeBar();
                 basements[(int)type] = basement.gameObject;
@@ -47,7 +47,7 @@ public class GearPreview : MonoBehaviour {
     /// </summary>
     public void OnUpdatePreview() {
         // 전부 비활성화
-        for (SKIN_MEMBER type = SKIN_MEMBER.DEFAULT; (int)type < 8; type++) {
+        for (SKIN_MEMBER type = SKIN_MEMBER.DEFAULT; type < SKIN_MEMBER.RANDOM; type++) {
             basements[(int)type].SetActive(false);
             bases[(int)type].SetActive(false);
         }
