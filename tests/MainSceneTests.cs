@@ -187,7 +187,9 @@ public class MainSceneTests
     public void AwayForThreeMinutesGivesItsAchievement()
     {
         using var game = new Game();
-        Host.Run(181f, realTime: true);
+        var away = System.Diagnostics.Stopwatch.StartNew();
+        while (!game.Screen.Contains("Title: \"계심?\"") && away.Elapsed.TotalSeconds < 190) Host.Run(0.1f, realTime: true);
+        Assert.InRange(away.Elapsed.TotalSeconds, 179, 190);
         Assert.Contains("Title: \"계심?\"", game.Line("Panel"));
     }
 
